@@ -53,15 +53,11 @@ namespace CosmosBoot
             // store mouse coords and color
             uint prevLocX = (uint)Cosmos.Hardware.Mouse2.X;
             uint prevLocY = (uint)Cosmos.Hardware.Mouse2.Y;
-            // Stands in as the colour to restore at the first cursor position until a real pixel
-            // has been read there.
-            uint prevPixel = 0x1;
+            uint prevPixel = Cosmos.Hardware.VGAScreen.GetPixel320x200x8(prevLocX, prevLocY);
             while (true)
             {
                 drawMenu();
                 char c;
-                // Waits until a key arrives, so the cursor is only redrawn after each key press,
-                // not while the mouse alone moves.
                 Cosmos.Hardware.Keyboard.GetChar(out c);
                 if (c == 'z')
                 {
