@@ -3,7 +3,7 @@ namespace CosmosBoot
     partial class Program
     {
         /// <summary>
-        /// Draws the light grey taskbar along the bottom of the screen, where the menu opens from.
+        /// Draws the taskbar that the menu opens from.
         /// </summary>
         static void drawMenu()
         {
@@ -11,8 +11,7 @@ namespace CosmosBoot
         }
 
         /// <summary>
-        /// Fills rows top to bottom and columns left to right, the ends left out, with a border
-        /// colour on its outermost ring of pixels.
+        /// Fills rows top to bottom and columns left to right, ends excluded, ringed by the border colour.
         /// </summary>
         static void drawRectangle(uint top, uint bottom, uint left, uint right, uint fill, uint border)
         {

@@ -132,13 +132,14 @@ namespace Cosmos.Hardware
             if (changed)
             {
                 changed = false;
-                MemoryStream ppm = new MemoryStream();
-                ppm.Write(Encoding.ASCII.GetBytes("P6 320 200 63\n"), 0, 14);
-                foreach (byte pixel in pixels)
+                using (FileStream ppm = File.Create("screen.ppm"))
                 {
-                    ppm.Write(palette, pixel * 3, 3);
+                    ppm.Write(Encoding.ASCII.GetBytes("P6 320 200 63\n"), 0, 14);
+                    foreach (byte pixel in pixels)
+                    {
+                        ppm.Write(palette, pixel * 3, 3);
+                    }
                 }
-                File.WriteAllBytes("screen.ppm", ppm.ToArray());
             }
         }
     }

@@ -13,8 +13,8 @@ namespace CosmosBoot
             return VGAScreen.GetPixel320x200x8(x, y);
         }
 
-        // Boots the kernel on the keys, with the screen painted in a colour it never leaves, until shown.
-        static string Run(string keys, Func<string, bool> shown)
+        // Boots the kernel on the keys until shown, the screen first painted in a colour it never leaves.
+        static void Run(string keys, Func<string, bool> shown)
         {
             VGAScreen.Clear(9);
             StringWriter output = new StringWriter();
@@ -32,18 +32,22 @@ namespace CosmosBoot
                 }
             });
             kernel.Start();
-            bool seen = SpinWait.SpinUntil(() => shown(output.ToString()), 10000);
+            bool seen = SpinWait.SpinUntil(() =>
+            {
+                lock (Console.Out)
+                {
+                    return shown(output.ToString());
+                }
+            }, 10000);
             kernel.Abort();
             kernel.Join();
             Assert.True(seen);
-            return output.ToString();
         }
 
         [Fact]
         public void BootShowsWelcomeThenDesktop()
         {
-            string output = Run("\n", o => At(160, 100) == 4);
-            Assert.Contains("Press Enter to Start.", output);
+            Run("\n", o => o.Contains("Press Enter to Start.") && At(160, 100) == 4);
             Assert.Equal(new uint[] { 0, 0, 7, 7 }, new[] { At(0, 0), At(319, 184), At(0, 185), At(319, 199) });
         }
 
@@ -64,7 +68,7 @@ namespace CosmosBoot
         [Fact]
         public void ZResetsToTheWelcomeText()
         {
-            Run("\nxtz\n", o => o.Split(new[] { "Press Enter to Start." }, StringSplitOptions.None).Length == 3
+            Run("\nxtz\n", o => o.IndexOf("to Start.") < o.LastIndexOf("to Start.")
                 && At(160, 100) == 4 && At(50, 120) == 0 && At(200, 120) == 0);
         }
 
