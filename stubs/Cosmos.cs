@@ -118,8 +118,11 @@ namespace Cosmos.Hardware
 
         public static void SetPixel320x200x8(uint x, uint y, uint colour)
         {
-            changed |= pixels[y * 320 + x] != colour;
-            pixels[y * 320 + x] = (byte)colour;
+            if (pixels[y * 320 + x] != colour)
+            {
+                pixels[y * 320 + x] = (byte)colour;
+                changed = true;
+            }
         }
 
         public static uint GetPixel320x200x8(uint x, uint y)
