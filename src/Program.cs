@@ -46,8 +46,8 @@ namespace CosmosBoot
             Cosmos.Hardware.VGAScreen.SetMode320x200x8();
             Cosmos.Hardware.VGAScreen.SetPaletteEntry(0, 0, 0, 0); // black
             Cosmos.Hardware.VGAScreen.SetPaletteEntry(63, 1, 2, 3);
-            Cosmos.Hardware.VGAScreen.SetPaletteEntry(1, 63, 2, 3); // red
-            Cosmos.Hardware.VGAScreen.SetPaletteEntry(1, 2, 63, 3); // green
+            Cosmos.Hardware.VGAScreen.SetPaletteEntry(4, 63, 2, 3); // red
+            Cosmos.Hardware.VGAScreen.SetPaletteEntry(2, 2, 63, 3); // green
             Cosmos.Hardware.VGAScreen.SetPaletteEntry(1, 2, 3, 63); // blue
             Cosmos.Hardware.VGAScreen.Clear(0);
             // store mouse coords and color

@@ -81,7 +81,7 @@ namespace Cosmos.Hardware
     public static class VGAScreen
     {
         private static readonly byte[] pixels = new byte[320 * 200];
-        private static readonly byte[] palette = new byte[256 * 3];
+        internal static readonly byte[] palette = new byte[256 * 3];
         private static Timer writer;
         private static bool changed;
 

@@ -49,6 +49,7 @@ namespace CosmosBoot
         {
             Run("\n", o => o.Contains("Press Enter to Start.") && At(160, 100) == 4);
             Assert.Equal(new uint[] { 0, 0, 7, 7 }, new[] { At(0, 0), At(319, 184), At(0, 185), At(319, 199) });
+            Assert.Equal(63, VGAScreen.palette[4 * 3]);
         }
 
         [Fact]
