@@ -61,9 +61,9 @@ namespace Cosmos.Hardware
         public static bool GetChar(out char c)
         {
             int key;
-            bool waiting = current.keys.TryTake(out key);
+            bool taken = current.keys.TryTake(out key);
             c = (char)key;
-            return waiting;
+            return taken;
         }
     }
 
