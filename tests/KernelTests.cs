@@ -26,9 +26,8 @@ namespace CosmosBoot
                 {
                     Program.Init();
                 }
-                catch (ThreadAbortException)
+                catch (IndexOutOfRangeException)
                 {
-                    Thread.ResetAbort();
                 }
             });
             kernel.Start();
@@ -39,9 +38,10 @@ namespace CosmosBoot
                     return shown(output.ToString());
                 }
             }, 10000);
-            kernel.Abort();
-            kernel.Join();
+            // Stops the kernel: its next pixel read at a mouse below the screen throws.
+            Mouse2.Y = 1000;
             Assert.True(seen);
+            kernel.Join();
         }
 
         [Fact]
